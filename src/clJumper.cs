@@ -483,7 +483,7 @@ public class clJumper : MonoBehaviour
 			
 			case ePlayerState.INIT:
 				// does nothing, but lets state machine be initialized...
-				if (clGameRefs.pEngine.pScript.maestro.currentState == clMaestro.gameStates.Playing)
+				if (clGameRefs.pEngine.pScript.maestro.currentState == clMaestro.STATE_IDLE)
 				{
 					RequestState(ePlayerState.RUN);
 				}
@@ -491,7 +491,7 @@ public class clJumper : MonoBehaviour
 			case ePlayerState.IDLE:
 				break;
 			case ePlayerState.RUN:
-				if(maestro.lavaState == clMaestro.eWaveState.ON)
+				if(maestro.lavaState == clMaestro.cLAVA_STATE_ACTIVE)
 				{
 					// While lava is on, a running player explodes; 999 damage and factory type -1
 					// are passed through, but NotifyExplosion does not read them.
@@ -687,8 +687,8 @@ public class clJumper : MonoBehaviour
 					stayOnObjectElapsedTime += Time.deltaTime;
 					// The wait timer keeps resetting while lava is on, or while it is off with the
 					// colour cycle past 0.6, so the player stays put until it is safe to jump off.
-					if(maestro.lavaState == clMaestro.eWaveState.ON ||
-					    (maestro.lavaState == clMaestro.eWaveState.OFF && maestro.colorCycleInterpolationValue > 0.6f))
+					if(maestro.lavaState == clMaestro.cLAVA_STATE_ACTIVE ||
+					    (maestro.lavaState == clMaestro.cLAVA_STATE_FADE_IN && maestro.colorCycleInterpolationValue > 0.6f))
 					{
 						stayOnObjectElapsedTime = 0;	
 					}
@@ -927,7 +927,7 @@ public class clJumper : MonoBehaviour
 		jumpTargetEnemy = -1;
 		// A zombie becomes the jump target only if it is strictly ahead and less than 10 units
 		// away in z; otherwise the jump is a plain hop in place.
-		int id = enemyFactory.GetNearestZombieAhead_Z(pTransform.position.z,clEnemy.typeEnum.Zombie);
+		int id = enemyFactory.GetNearestZombieAhead_Z(pTransform.position.z,clEnemyFactory.cENEMY_I);
 		if(id != -1)
 		{
 			Vector3 jumpPosition = enemyFactory.enemyArray[id].transform.position;

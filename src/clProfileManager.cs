@@ -13,6 +13,7 @@ public class clProfileManager : MonoBehaviour
 	
 	void Awake()
 	{
+		clGameRefs.pProfileManager = this;
 		pData = new clProfileManagerDefs.clData();
 		pFilePath = clAuxFunctions.mGetApplicationSavePath() + clProfileManagerDefs.cDATA_FILENAME;
 		mInitiate();

@@ -66,6 +66,7 @@ public class clRoadBlock : MonoBehaviour {
                     // Re-randomize only when recycling so a block never changes while visible.
                     Randomize();
                     clRoadManager.spawningRoadBlockIndex = id;
+                    clMaestro.RequestLoadNextEnemyBatch();
                 }
                 transform.localPosition = new Vector3 (lPos.x, lPos.y, updateZ);
                 break;

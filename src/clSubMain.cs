@@ -257,7 +257,7 @@ public class clSubMain : clSubMenu
     {
         if(!clAndroidTools.mIsConnected())
         {
-            clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManagerScript.POPUP_TYPES.ERROR,
+            clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A,
             clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx], 
             clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx],
             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], string.Empty, true);

@@ -226,7 +226,7 @@ public class clSubShop : clSubMenu
 		if(!forceSpecificBallID)
 		{
 			//compliment player
-			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_RUSSIAN, 
+			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_UNLOCK_CHAR, 
 			                                                             clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx],
 			                                                             string.Empty,
 			                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -261,7 +261,7 @@ public class clSubShop : clSubMenu
 				//check connection
 				if(!clAndroidTools.mIsConnected())
 				{
-					clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+					clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 					                                                             clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx],
 					                                                             clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx],
 					                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -281,7 +281,7 @@ public class clSubShop : clSubMenu
 				int ballCost							= cRANDOM_BALL_COST;
 				if(currentTokens < ballCost)
 				{
-					clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+					clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 					                                                             string.Empty,
 					                                                             "not enough money!",
 					                                                             "ok", string.Empty);
@@ -312,7 +312,7 @@ public class clSubShop : clSubMenu
 				swipeControl.SnapToBlockIndex (swipeBlockIndex);
 				
 				//compliment player
-				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_RUSSIAN, 
+				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_UNLOCK_CHAR, 
 				                                                             clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx],
 				                                                             string.Empty,
 				                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -509,7 +509,7 @@ public class clSubShop : clSubMenu
 				//reset timer and wait
 				facebookUnlockElapsedTime 	= 0;
 				//invoke please wait popup
-				popupPleaseWaitID 				= clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupNoButtons(clLocalization.Languages.LA_GERMAN, 
+				popupPleaseWaitID 				= clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupNoButtons(clPopupManager.POPUP_ID_NO_BUTTONS_SPINNER, 
 				                                                                                          string.Empty,
 				                                                                                          clLocStrings.cLST_POPUP_MSG_PLEASE_WAIT[clGameData.pLocalization.pLanguageIdx],
 				                                                                                          string.Empty);
@@ -586,7 +586,7 @@ public class clSubShop : clSubMenu
 				break;
 			
 			case 2: //failed
-				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 				                                                             clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx],
 				                                                             clLocStrings.cLST_POPUP_MSG_TRANSACTION_FAILED[clGameData.pLocalization.pLanguageIdx],
 				                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -600,7 +600,7 @@ public class clSubShop : clSubMenu
 		//try to see if user has connection
 		if(!clAndroidTools.mIsConnected())
 		{
-			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 			                                                             clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx],
 			                                                             clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx],
 			                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -624,7 +624,7 @@ public class clSubShop : clSubMenu
 	{
 		if(!clAndroidTools.mIsConnected())
 		{
-			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 			                                                             clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx],
 			                                                             clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx],
 			                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -639,7 +639,7 @@ public class clSubShop : clSubMenu
 		switch(aResult)
 		{
 			case 1: //success
-				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 				                                                             clLocStrings.cLST_POPUP_TITLE_ALERT[clGameData.pLocalization.pLanguageIdx],
 				                                                             clLocStrings.cLST_POPUP_MSG_TRANSACTIONS_HAVE_BEEN_RESTORED[clGameData.pLocalization.pLanguageIdx],
 				                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -647,7 +647,7 @@ public class clSubShop : clSubMenu
 				break;
 			
 			case 2: //failed
-				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 				                                                             clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx],
 				                                                             clLocStrings.cLST_POPUP_MSG_TRANSACTION_FAILED[clGameData.pLocalization.pLanguageIdx],
 				                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
@@ -689,7 +689,7 @@ public class clSubShop : clSubMenu
 		}
 		else
 		{
-			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clLocalization.Languages.LA_ENGLISH, 
+			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
 			                                                             clLocStrings.cLST_POPUP_TITLE_OOPS[clGameData.pLocalization.pLanguageIdx],
 			                                                             clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx],
 			                                                             clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx],
