@@ -9,14 +9,14 @@ static class Menus
 
 	public static void Register()
 	{
-		Resources.Register("Menus/SubMain", Main());
+		Resources.Register("Menus/SubMain", MainMenu());
 		Resources.Register("Menus/SubGameOver", GameOver());
 		Resources.Register("Menus/SubPause", Pause());
 		Resources.Register("Menus/SubTutorial", Tutorial());
 		Resources.Register("Menus/SubShop", Shop());
 	}
 
-	static GameObject Main()
+	static GameObject MainMenu()
 	{
 		GameObject root = Obj("SubMain");
 		clSubMain m = root.AddComponent<clSubMain>();

@@ -39,7 +39,7 @@ public static class Program
 		return 0;
 	}
 
-	static void Command(string verb, string arg)
+	public static void Command(string verb, string arg)
 	{
 		int n;
 		switch (verb)

@@ -44,7 +44,7 @@ public static class Scene
 			r.parLavaParticles = r.lavaParticles.AddComponent<ParticleSystem>();
 		});
 
-		GameObject hud = Obj("HUD");
+		GameObject hud = Obj("HUD", null, 0, 0, 20);
 		clHUD hudScript = hud.AddComponent<clHUD>();
 		hudScript.pPivot = Obj("HUDPivot", hud.transform);
 		hudScript.pPivot.SetActive(false);

@@ -28,6 +28,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object that DontDestroyOnLoad did not keep, then builds the scene again.</summary>
 		public static void LoadScene(string name)
 		{
+			sPendingScene = null;
 			foreach (GameObject go in sObjects.ToArray())
 				if (go.transform.parent == null && !go.transform.root.gameObject.pKeepOnLoad) DestroyNow(go);
 			sBuilding = true;
