@@ -61,3 +61,17 @@ public static class Game
 		Xunit.Assert.True(condition(), "condition not reached in " + limit + " frames");
 	}
 }
+
+public static class Output
+{
+	/// <summary>What the action printed.</summary>
+	public static string Of(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter w = new StringWriter();
+		Console.SetOut(w);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return w.ToString();
+	}
+}
