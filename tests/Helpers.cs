@@ -5,12 +5,12 @@ using UnityEngine;
 /// <summary>Writes a version-2 profiles.dat in clProfileManager's layout: a returning player's profile.</summary>
 public static class Profile
 {
-	public static string Write(string data, int stars, bool tutorial = false, int selected = 0, params int[] owned)
+	public static string Write(string data, int stars, bool tutorial = false, int selected = 0, int best = 0, params int[] owned)
 	{
 		Directory.CreateDirectory(data);
 		using (BinaryWriter b = new BinaryWriter(File.Create(Path.Combine(data, "profiles.dat"))))
 		{
-			b.Write(2); b.Write(tutorial); b.Write(0); b.Write(0); b.Write(0); b.Write(0); b.Write(0); b.Write(stars); b.Write(selected);
+			b.Write(2); b.Write(tutorial); b.Write(0); b.Write(0); b.Write(0); b.Write(best); b.Write(0); b.Write(stars); b.Write(selected);
 			for (int i = 0; i < 21; i++) b.Write(i == 0 || Array.IndexOf(owned, i) >= 0);
 			b.Write(false); b.Write(true); b.Write(false); b.Write(0); b.Write(true);
 		}

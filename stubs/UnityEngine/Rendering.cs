@@ -16,8 +16,9 @@ namespace UnityEngine
 		public int width, height;
 		public byte[] pImageBytes;
 		public Color32[] pPixels;
+		public int pReadCount;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { pReadCount++; }
 		public void SetPixels32(Color32[] colors) { pPixels = colors; }
 		public void Apply() { }
 		public bool LoadImage(byte[] data) { pImageBytes = data; return data != null && data.Length > 0; }
