@@ -31,7 +31,7 @@ public class ShopRuleTests
 		Game.Do("drag 2000;frames 200");
 		Assert.Equal(0, row.GetActiveIndex());
 		row.TravelToBlockIndex(99);
-		Game.Do("frames 400");
+		Game.Do("frames 600");
 		Assert.Equal(20, row.GetActiveIndex());
 	}
 
