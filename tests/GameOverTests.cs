@@ -114,4 +114,5 @@ public static class BitReader
 	public static bool Owned(string data, int i) { return Bytes(data)[33 + i] == 1; }
 	public static bool RateEnabled(string data) { return Bytes(data)[55] == 1; }
 	public static bool Tutorial(string data) { return Bytes(data)[4] == 1; }
+	public static int Version(string data) { return System.BitConverter.ToInt32(Bytes(data), 0); }
 }
