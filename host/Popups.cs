@@ -10,27 +10,22 @@ static class Popups
 	public static void Register()
 	{
 		GameObject root;
-		clPopupOk ok = Ok<clPopupOk>("PopupOk", out root);
+		Ok<clPopupOk>("PopupOk", out root);
 		Resources.Register(clPopupManager.cPREFAB_POPUP_PATH + "PopupOk", root);
 
 		clPopupYesNo yesNo = Base<clPopupYesNo>("PopupYesNo", out root);
 		yesNo.caption = Text("Caption", yesNo.pivot.transform, 0, 2, "");
 		yesNo.message = Text("Message", yesNo.pivot.transform, 0, 0.5f, "");
-		yesNo.buttonA = Button("ButtonA", yesNo.pivot.transform, -2, -2, "");
-		yesNo.buttonAText = yesNo.buttonA.gameObject.AddComponent<TextMesh>();
-		yesNo.buttonB = Button("ButtonB", yesNo.pivot.transform, 2, -2, "");
-		yesNo.buttonBText = yesNo.buttonB.gameObject.AddComponent<TextMesh>();
+		yesNo.buttonA = Labelled("ButtonA", yesNo.pivot, -2, out yesNo.buttonAText);
+		yesNo.buttonB = Labelled("ButtonB", yesNo.pivot, 2, out yesNo.buttonBText);
 		Resources.Register(clPopupManager.cPREFAB_POPUP_PATH + "PopupYesNo", root);
 
 		clPopupYesNoCancel three = Base<clPopupYesNoCancel>("PopupYesNoCancel", out root);
 		three.caption = Text("Caption", three.pivot.transform, 0, 2, "");
 		three.message = Text("Message", three.pivot.transform, 0, 0.5f, "");
-		three.buttonA = Button("ButtonA", three.pivot.transform, -3, -2, "");
-		three.buttonAText = three.buttonA.gameObject.AddComponent<TextMesh>();
-		three.buttonB = Button("ButtonB", three.pivot.transform, 0, -2, "");
-		three.buttonBText = three.buttonB.gameObject.AddComponent<TextMesh>();
-		three.buttonC = Button("ButtonC", three.pivot.transform, 3, -2, "");
-		three.buttonCText = three.buttonC.gameObject.AddComponent<TextMesh>();
+		three.buttonA = Labelled("ButtonA", three.pivot, -3, out three.buttonAText);
+		three.buttonB = Labelled("ButtonB", three.pivot, 0, out three.buttonBText);
+		three.buttonC = Labelled("ButtonC", three.pivot, 3, out three.buttonCText);
 		Resources.Register(clPopupManager.cPREFAB_POPUP_PATH + "PopupYesNoCancel", root);
 
 		clPopupNoButtons none = Base<clPopupNoButtons>("PopupNoButtons", out root);
@@ -78,8 +73,15 @@ static class Popups
 		T popup = Base<T>(name, out root);
 		popup.caption = Text("Caption", popup.pivot.transform, 0, 2, "");
 		popup.message = Text("Message", popup.pivot.transform, 0, 0.5f, "");
-		popup.buttonA = Button("ButtonA", popup.pivot.transform, 0, -2, "");
-		popup.buttonAText = popup.buttonA.gameObject.AddComponent<TextMesh>();
+		popup.buttonA = Labelled("ButtonA", popup.pivot, 0, out popup.buttonAText);
 		return popup;
+	}
+
+	/// <summary>A popup button with its label on the same object; the manager sets both.</summary>
+	static clMenuTouchComponent Labelled(string name, clMenuPositionComponent pivot, float x, out TextMesh label)
+	{
+		clMenuTouchComponent button = Button(name, pivot.transform, x, -2, "");
+		label = button.gameObject.AddComponent<TextMesh>();
+		return button;
 	}
 }

@@ -199,5 +199,6 @@ public class RunRuleTests
 		Assert.Equal(20, Object.FindObjectsOfType<clEnemyBase>().Length);
 		Assert.Equal(0, clGameData.pProperties.pScore);
 		Assert.Equal(clMaestro.STATE_IDLE, clGameRefs.pEngine.pScript.maestro.currentState);
+		Assert.Equal(4, Object.FindObjectsOfType<clEnemyBase>().Count(enemy => !enemy.isAvailable));
 	}
 }
