@@ -46,6 +46,8 @@ public class ShopRuleTests
 		Assert.True(first.blockItem.purchased && !first.blockItem.sharePivot.activeSelf);
 		Assert.True(owned.blockItem.selected && owned.blockItem.cover.color == shop.colorSelectedCover);
 		Assert.Equal(shop.colorDefaultCover, first.blockItem.cover.color);
+		Assert.Same(owned.blockItem.playerShopScript.pMaterial.Color, owned.blockItem.playerShopScript.pRenderer.material);
+		Assert.Same(locked.blockItem.playerShopScript.pMaterial.Greyscale, locked.blockItem.playerShopScript.pRenderer.material);
 		Assert.Equal(3, shop.swipeControl.GetActiveIndex());
 		Assert.Equal(21, shop.swipeControl.blocks.Count(b => ((clSWBStoreProduct)b).blockItem.theMesh != null));
 	}
