@@ -83,8 +83,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static bool Has(Component c, string name) { return Find(c.GetType(), name, 0) != null; }
-
 		public static void Call(Component c, string name, params object[] args)
 		{
 			MethodInfo m = Find(c.GetType(), name, args.Length);
