@@ -7,20 +7,13 @@ public class GameOverTests
 {
 	const string Die = "frames 60;touch PlayButton;frames 700;";
 
-	static Play Returning(int stars, int best = 0)
-	{
-		Play play = new Play();
-		Profile.Write(play.Data, stars, best: best);
-		return play;
-	}
-
 	static string Last(string o, string from) { return o.Substring(o.LastIndexOf(from)); }
 
 	[Fact]
 	public void FieldsCountUpAndButtonsTakeInputOnceIdle()
 	{
 		string watch = string.Concat(Enumerable.Repeat("frames 5;show;", 100));
-		string o = Returning(40, 2).Run("frames 60;touch PlayButton;frames 30;key I;frames 1500;key I;" + watch);
+		string o = Play.Returning(40, best: 2).Run("frames 60;touch PlayButton;frames 30;key I;frames 1500;key I;" + watch);
 		System.Func<string, bool, int> field = (name, last) =>
 		{
 			var all = System.Text.RegularExpressions.Regex.Matches(o, "text " + name + @": (\d+)\n");
@@ -36,7 +29,7 @@ public class GameOverTests
 	[Fact]
 	public void TryAgainMenuAndShopButtons()
 	{
-		string o = Returning(0).Run(Die + "touch TryAgainButton;frames 30;show;frames 700;touch MenuButton;frames 60;show;touch PlayButton;frames 700;touch ShopButton;frames 90;show");
+		string o = Play.Returning(0).Run(Die + "touch TryAgainButton;frames 30;show;frames 700;touch MenuButton;frames 60;show;touch PlayButton;frames 700;touch ShopButton;frames 90;show");
 		Assert.Contains("text RunScore: 0", o);
 		Assert.Contains("button PlayButton", o);
 		Assert.Contains("text Title: shop", o);
@@ -57,7 +50,7 @@ public class GameOverTests
 	[Fact]
 	public void UnlockSpendsAHundredStarsOnARandomCharacter()
 	{
-		Play play = Returning(150);
+		Play play = Play.Returning(150);
 		string o = play.Run(Die + "touch UnlockButton;frames 30;show;touch ButtonA;frames 30;show");
 		Assert.Contains("text Caption: Congratulations!", o);
 		Assert.Contains("text Stars: 50", Last(o, "text Title: game over"));
@@ -68,7 +61,7 @@ public class GameOverTests
 	[Fact]
 	public void VideoRewardAddsTwentyStars()
 	{
-		Play play = Returning(0);
+		Play play = Play.Returning(0);
 		string o = play.Run(Die + "touch VideoButton;frames 5;show");
 		Assert.Contains("Rewarded video shown", o);
 		Assert.DoesNotContain("text Message: please wait...", o);
@@ -79,7 +72,7 @@ public class GameOverTests
 	[Fact]
 	public void CameraGrabsTheScoreAndTheSharePictureSharesIt()
 	{
-		string o = Returning(0, 7).Run(Die + "touch CameraButton;frames 5;show;touch SharePicture");
+		string o = Play.Returning(0, best: 7).Run(Die + "touch CameraButton;frames 5;show;touch SharePicture");
 		Assert.Contains("button SharePicture", o);
 		Assert.Contains("Share sheet: \"I just scored 0 in #TheFloorIsLava !\" with 512x512 image", o);
 	}
@@ -87,7 +80,7 @@ public class GameOverTests
 	[Fact]
 	public void LikeOpensThePageAndUnlocksCharacterOneOrSaysOffline()
 	{
-		Play play = Returning(0);
+		Play play = Play.Returning(0);
 		string o = play.Run(Die + "offline;touch LikeButton;frames 30;show;touch ButtonA;frames 30;online;touch LikeButton");
 		Assert.Contains("text Caption: error", o);
 		Assert.Contains("OpenURL: " + clAndroidTools.cFACEBOOK_PAGE_URL, o);
@@ -97,22 +90,10 @@ public class GameOverTests
 	[Fact]
 	public void RateOpensTheStoreAndStopsPromptsLeaderboardShows()
 	{
-		Play play = Returning(0);
+		Play play = Play.Returning(0);
 		string o = play.Run(Die + "touch RateButton;touch LeaderboardButton");
 		Assert.Contains("OpenURL: market://details?id=", o);
 		Assert.Contains("Leaderboard shown", o);
 		Assert.False(BitReader.RateEnabled(play.Data));
 	}
-}
-
-/// <summary>Reads fields of a version-2 profiles.dat.</summary>
-public static class BitReader
-{
-	static byte[] Bytes(string data) { return File.ReadAllBytes(Path.Combine(data, "profiles.dat")); }
-	public static int Stars(string data) { return System.BitConverter.ToInt32(Bytes(data), 25); }
-	public static int Selected(string data) { return System.BitConverter.ToInt32(Bytes(data), 29); }
-	public static bool Owned(string data, int i) { return Bytes(data)[33 + i] == 1; }
-	public static bool RateEnabled(string data) { return Bytes(data)[55] == 1; }
-	public static bool Tutorial(string data) { return Bytes(data)[4] == 1; }
-	public static int Version(string data) { return System.BitConverter.ToInt32(Bytes(data), 0); }
 }

@@ -75,3 +75,15 @@ public static class Output
 		return w.ToString();
 	}
 }
+
+/// <summary>Reads fields of a version-2 profiles.dat.</summary>
+public static class BitReader
+{
+	static byte[] Bytes(string data) { return File.ReadAllBytes(Path.Combine(data, "profiles.dat")); }
+	public static int Stars(string data) { return System.BitConverter.ToInt32(Bytes(data), 25); }
+	public static int Selected(string data) { return System.BitConverter.ToInt32(Bytes(data), 29); }
+	public static bool Owned(string data, int i) { return Bytes(data)[33 + i] == 1; }
+	public static bool RateEnabled(string data) { return Bytes(data)[55] == 1; }
+	public static bool Tutorial(string data) { return Bytes(data)[4] == 1; }
+	public static int Version(string data) { return System.BitConverter.ToInt32(Bytes(data), 0); }
+}

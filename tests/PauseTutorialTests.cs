@@ -10,8 +10,7 @@ public class PauseTutorialTests
 	[Fact]
 	public void PauseFreezesTheRunAndContinueRetryAndMenuLeaveIt()
 	{
-		Play play = new Play();
-		Profile.Write(play.Data, 0);
+		Play play = Play.Returning();
 		string o = play.Run("frames 60;touch PlayButton;frames 60;touch PauseButton;frames 60;show;frames 900;show;touch ContinueButton;frames 30;show;frames 600;show");
 		string paused = o.Substring(o.IndexOf("text Title: paused"));
 		Assert.DoesNotContain("button PauseButton", paused.Substring(0, paused.IndexOf("text RunScore")));
@@ -40,8 +39,7 @@ public class PauseTutorialTests
 	[Fact]
 	public void TutorialButtonOnAPlayedProfileStartsATutorialRun()
 	{
-		Play play = new Play();
-		Profile.Write(play.Data, 0);
+		Play play = Play.Returning();
 		string o = play.Run("frames 60;touch TutorialButton;frames 60;show", "--debug");
 		Assert.Contains("Load Pattern type : TUTORIAL", o);
 		Assert.Contains("text HintText: tap to jump", o);

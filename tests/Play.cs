@@ -10,6 +10,14 @@ public class Play
 {
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
+	/// <summary>A player whose profile is already saved (tutorial done).</summary>
+	public static Play Returning(int stars = 0, int selected = 0, int best = 0, params int[] owned)
+	{
+		Play play = new Play();
+		Profile.Write(play.Data, stars, selected: selected, best: best, owned: owned);
+		return play;
+	}
+
 	public string Run(string script, params string[] options)
 	{
 		string host = Path.Combine(AppContext.BaseDirectory, "Host.dll");

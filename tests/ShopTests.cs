@@ -6,17 +6,10 @@ public class ShopTests
 {
 	const string Open = "frames 60;touch ShopButton;frames 90;";
 
-	static Play Returning(int stars, int selected = 0, params int[] owned)
-	{
-		Play play = new Play();
-		Profile.Write(play.Data, stars, selected: selected, owned: owned);
-		return play;
-	}
-
 	[Fact]
 	public void OpensOnTheSavedCharacterWithTheStarBalance()
 	{
-		string o = Returning(50, 3, 3).Run(Open + "show");
+		string o = Play.Returning(50, 3, owned: new[] { 3 }).Run(Open + "show");
 		Assert.Contains("text Stars: 50", o);
 		Assert.Equal(2, Regex.Matches(o, "text Cost: 100").Count);
 		Assert.Contains("button ShareButton", o);
@@ -25,7 +18,7 @@ public class ShopTests
 	[Fact]
 	public void SwipeOntoAnOwnedCharacterSelectsIt()
 	{
-		Play play = Returning(0, 0, 2);
+		Play play = Play.Returning(0, 0, owned: new[] { 2 });
 		play.Run(Open + "drag -200;frames 60;drag -200;frames 60");
 		Assert.Equal(2, BitReader.Selected(play.Data));
 	}
@@ -33,7 +26,7 @@ public class ShopTests
 	[Fact]
 	public void BuyingALockedCharacterCostsAHundredStars()
 	{
-		Play play = Returning(150);
+		Play play = Play.Returning(150);
 		// With 100 stars the main menu's shop button glows, so the shop opens on the first locked one, 2.
 		string o = play.Run(Open + "touch Character;frames 30;show;touch ButtonA;frames 30;drag -200;frames 60;touch Character;frames 5;show");
 		Assert.Contains("text Caption: Congratulations!", o);
@@ -46,7 +39,7 @@ public class ShopTests
 	[Fact]
 	public void UnlockButtonSpendsAHundredOnARandomCharacter()
 	{
-		Play play = Returning(100);
+		Play play = Play.Returning(100);
 		string o = play.Run(Open + "touch UnlockButton;frames 30;show");
 		Assert.Contains("text Caption: Congratulations!", o);
 		int chosen = BitReader.Selected(play.Data);
@@ -57,7 +50,7 @@ public class ShopTests
 	[Fact]
 	public void CharacterOneUnlocksThroughTheFacebookPageOrSaysOffline()
 	{
-		Play play = Returning(0);
+		Play play = Play.Returning(0);
 		string o = play.Run(Open + "drag -200;frames 60;offline;touch Character;frames 5;show;touch ButtonA;frames 30;online;touch Character;frames 5;show;frames 70");
 		Assert.Contains("text Caption: error", o);
 		Assert.Contains("text Message: please wait...", o);
@@ -69,14 +62,14 @@ public class ShopTests
 	[Fact]
 	public void TouchingAnOwnedCharacterSharesIt()
 	{
-		string o = Returning(0, 4, 4).Run(Open + "touch Character;frames 3");
+		string o = Play.Returning(0, 4, owned: new[] { 4 }).Run(Open + "touch Character;frames 3");
 		Assert.Contains("Share sheet: \"Check out what I've just unlocked in #TheFloorIsLava\" with 512x512 image", o);
 	}
 
 	[Fact]
 	public void NoAdsPurchaseIsRefusedByTheUnpaidStoreOrOffline()
 	{
-		string o = Returning(0).Run(Open + "touch NoAdsButton;frames 5;show;touch ButtonA;frames 30;offline;touch NoAdsButton;frames 5;show");
+		string o = Play.Returning(0).Run(Open + "touch NoAdsButton;frames 5;show;touch ButtonA;frames 30;offline;touch NoAdsButton;frames 5;show");
 		Assert.Contains("text Message: transaction\\nfailed!", o);
 		Assert.Contains("text Message: please try\\nagain later...", o);
 	}
@@ -84,7 +77,7 @@ public class ShopTests
 	[Fact]
 	public void BackReturnsToTheMainMenuAndAnAffordableCharacterLeadsTheShopToTheFirstLocked()
 	{
-		string o = Returning(120, 0, 2, 3).Run(Open + "show;touch BackButton;frames 60;show");
+		string o = Play.Returning(120, 0, owned: new[] { 2, 3 }).Run(Open + "show;touch BackButton;frames 60;show");
 		string shop = o.Substring(0, o.IndexOf("text TapToPlay"));
 		Assert.Equal(2, Regex.Matches(shop, "text Cost: 100").Count);
 		Assert.Contains("button ShareButton", shop);
