@@ -73,15 +73,15 @@ public static class Scene
 		e.maestro.txtFloorIsLavaFader = floorIsLava.gameObject.AddComponent<clMenuColorFader>();
 		e.maestro.txtLavaCounterFader = lavaCounter.gameObject.AddComponent<clMenuColorFader>();
 		e.maestro.txtLavaCounter = lavaCounter;
-		clJumper j = e.jumper = Add<clJumper>("Jumper", engine.transform);
+		clJumper j = e.jumper = Add<clJumper>("Jumper", engine.transform, clJumper.cTRACK_MIDDLE_POS_X);
 		j.DEBUG_DumpStateData = DebugSwitches;
-		j.thePlayer = Obj("Player", j.transform, clJumper.cTRACK_MIDDLE_POS_X, 0, clJumper.cPLAYER_Z);
+		j.thePlayer = Obj("Player", j.transform, 0, 0, clJumper.cPLAYER_Z);
 		j.playerCollider = j.thePlayer.AddComponent<clPlayerCollider>();
 		j.playerCollider.jumper = j;
 		Collider body = j.thePlayer.AddComponent<Collider>();
 		body.center = new Vector3(0, 1, 0);
 		body.size = new Vector3(1, 2, 1);
-		j.theShadow = Add<SpriteRenderer>("PlayerShadow", j.transform, clJumper.cTRACK_MIDDLE_POS_X);
+		j.theShadow = Add<SpriteRenderer>("PlayerShadow", j.transform);
 		j.tutorialPivot = hint;
 		j.parDashSpeed = Add<ParticleSystem>("DashSpeed", j.thePlayer.transform);
 

@@ -807,10 +807,9 @@ public class clJumper : MonoBehaviour
 			Vector3 PlayerPosAux 	= transform.localPosition;
 			// Sidesteps one unit away from the impact point; tripDogeDirection is -1 or +1.
 			float offsetX 		= tripImpactPoint.x + 1.0f*tripDogeDirection;
-			// The two halves lerp from different starting values (0 and the track middle), so x
-			// jumps at p 0.5.
+			// Out from the track middle to the sidestep and back again.
 			offsetX = (p <= 0.5f)
-						? Mathf.Lerp (0.0f, offsetX, p*2)
+						? Mathf.Lerp (cTRACK_MIDDLE_POS_X, offsetX, p*2)
 						: Mathf.Lerp (cTRACK_MIDDLE_POS_X, offsetX, 2 - (p*2));
 			
 			// smooth out the original jump from the static object

@@ -12,20 +12,16 @@ public class clLocStrings : MonoBehaviour {
 	/// </summary>
 	public static string[] cLST_COUNTRY = {"en", "pt", "br", "fr", "cn"};
 
-	/// <summary>
-	/// This array and the next four hold four entries, not five, so an index of 4 goes past their
-	/// end.
-	/// </summary>
-	public static string[] cLST_NEWSFEED_TITLE = {"check out our\nother games","experimenta\nos nossos\noutros jogos!","experimente\nos nossos\noutros jogos!","Prueba nuestros\notros juegos"};
-	public static string[] cLST_NEWSFEED_BTN_GET_NOW = {"get now!","descarregar!","download!","descargar"};
-	public static string[] cLST_NEWSFEED_BTN_LATER = {"later","mais tarde","mais tarde","ahora no"};
+	public static string[] cLST_NEWSFEED_TITLE = {"check out our\nother games","experimenta\nos nossos\noutros jogos!","experimente\nos nossos\noutros jogos!","découvrez\nnos autres\njeux !","看看我们的\n其他游戏"};
+	public static string[] cLST_NEWSFEED_BTN_GET_NOW = {"get now!","descarregar!","download!","télécharger !","立即下载！"};
+	public static string[] cLST_NEWSFEED_BTN_LATER = {"later","mais tarde","mais tarde","plus tard","稍后"};
 
-	public static string[] cLST_SHARE_ON_GAME_NAME = {" in #CubeRoll! Can You Beat Me?! @alvaro - http://share.example/CubeRoll"," pontos no Across Infinity!"," pontos no Across Infinity!"," puntos en el Across Infinity!"};
+	public static string[] cLST_SHARE_ON_GAME_NAME = {" in #CubeRoll! Can You Beat Me?! @alvaro - http://share.example/CubeRoll"," pontos no Across Infinity!"," pontos no Across Infinity!"," points dans Across Infinity !"," 分 - Across Infinity！"};
 	/// <summary>
 	/// Share text is built from pieces. This opening runs before the score, and
 	/// cLST_SHARE_ON_GAME_NAME follows it.
 	/// </summary>
-	public static string[] cLST_SHARE_CAN_YOU_BEAT_MY_SCORE = {"I Just Scored  ", "Consegues bater o meu recorde? ", "Você consegue fazer mais pontos? ", "Es capaz de superar mi puntuación? "};
+	public static string[] cLST_SHARE_CAN_YOU_BEAT_MY_SCORE = {"I Just Scored  ", "Consegues bater o meu recorde? ", "Você consegue fazer mais pontos? ", "Peux-tu battre mon score ? ", "你能超过我的分数吗？"};
 
 	public static string[] cLST_SUB_OPTIONS_SETTINGS_TITLE = {"settings","definições","definições","réglages","设置"};
 	public static string[] cLST_SUB_OPTIONS_BTN_SOUND = {"sound","som","som","son","音效"};

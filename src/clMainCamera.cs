@@ -174,8 +174,9 @@ public class clMainCamera : MonoBehaviour
 	public void Shake( float theTime = 0.5f )
 	{
         // The shake jitters around the position it held when it started, and returns there when it
-        // ends.
-        shakeStarPosition = this.pTransform.position;
+        // ends; a shake that comes while one runs keeps the first one's rest point.
+        if (!isShaking)
+            shakeStarPosition = this.pTransform.position;
         
         shakeTime = theTime;
         

@@ -119,7 +119,8 @@ public class clPopupManager : MonoBehaviour {
         string fullPath = cPREFAB_POPUP_PATH + pPopupDefinitions[typeID];
         // An unknown name makes Resources.Load return null; the instance is then null and the
         // request fails with -1.
-        GameObject popInstance = Instantiate(Resources.Load(fullPath)) as GameObject;
+        Object popPrefab = Resources.Load(fullPath);
+        GameObject popInstance = (popPrefab == null) ? null : Instantiate(popPrefab) as GameObject;
 	    	
         // Validation of instance creation
 		if(popInstance == null) {

@@ -37,10 +37,11 @@ public class clProfileManager : MonoBehaviour
     public bool mLoadData()
     {
         bool r = false;
+        FileStream f = null;
 
         try
         {
-			FileStream f = new FileStream(pFilePath, FileMode.Open);
+			f = new FileStream(pFilePath, FileMode.Open);
             BinaryReader b = new BinaryReader(f);
             if (b != null)
             {
@@ -101,6 +102,12 @@ public class clProfileManager : MonoBehaviour
 			// this method returns false.
 			Debug.Log("clSoundManager::mLoadData -> Exception: " + e);
         }
+        finally
+        {
+            // Closes the file also when a read failed part-way.
+            if (f != null)
+                f.Close();
+        }
 
         return r;
     }
@@ -108,12 +115,13 @@ public class clProfileManager : MonoBehaviour
 	public bool mSaveData()
 	{
 		bool r = false;
+		FileStream f = null;
 
 		try
 		{
 			// FileMode.Create truncates the old file, so a failure part-way leaves a short file
 			// that a later load cannot read in full.
-			FileStream f = new FileStream(pFilePath, FileMode.Create);
+			f = new FileStream(pFilePath, FileMode.Create);
 			BinaryWriter b = new BinaryWriter(f);
 
 			b.Write(pData.pVersion);			
@@ -147,6 +155,12 @@ public class clProfileManager : MonoBehaviour
 		catch (System.Exception e)
 		{
             Debug.Log("clProfiles::mSaveData -> Exception: " + e);
+		}
+		finally
+		{
+			// Closes the file also when a write failed part-way.
+			if (f != null)
+				f.Close();
 		}
 
 		return r;

@@ -42,9 +42,9 @@ public class clRoadBlock : MonoBehaviour {
                 // player.
                 float updateZ = lPos.z + clEngine.scrollFactor * clRoadManager.scrollSpeed * Time.deltaTime;
 
-                // A block whose z lands between 0 and 6 is the next one ahead; the previous ahead
-                // block becomes the current road.
-                if (updateZ < 6.0f && updateZ > 0.0f)
+                // A block whose z first lands between 0 and 6 is the next one ahead; the previous
+                // ahead block becomes the current road.
+                if (updateZ < 6.0f && updateZ > 0.0f && clRoadManager.roadIndexAheadOfPlayer != id)
                 {
                     clRoadManager.currentRoad = clRoadManager.roadIndexAheadOfPlayer;
                     clRoadManager.roadIndexAheadOfPlayer = id;

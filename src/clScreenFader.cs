@@ -227,7 +227,9 @@ public class clScreenFader : MonoBehaviour
 					// Lerp clamps pTime to 1, so the current alpha never overshoots the end value.
 					sF.pGUI.pAlpha.pCurrent = Mathf.Lerp(sF.pGUI.pAlpha.pBegin, sF.pGUI.pAlpha.pEnd, sF.pTime);
 				
-					// If begin equals end, neither check matches and the fade never reaches Done.
+					// If begin equals end, the fade holds its alpha until its time runs out.
+					if (sF.pGUI.pAlpha.pBegin == sF.pGUI.pAlpha.pEnd && sF.pTime >= 1.0f)
+						lDone = true;
 					if (sF.pGUI.pAlpha.pBegin < sF.pGUI.pAlpha.pEnd)
 					{
 						if (sF.pGUI.pAlpha.pCurrent >= sF.pGUI.pAlpha.pEnd)

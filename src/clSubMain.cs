@@ -219,10 +219,9 @@ public class clSubMain : clSubMenu
 	
 	private void mChangeAudioSetting()
 	{
-		// Both capabilities are set to true on every press, so the branches below depend only on
-		// what the sound manager reports afterwards.
-		clGameRefs.pSoundManager.mSetSoundCapabilities(true);
-		clGameRefs.pSoundManager.mSetMusicCapabilities(true);
+		// Each press turns sound and music together on or off.
+		clGameRefs.pSoundManager.mSetSoundCapabilities(!clGameRefs.pSoundManager.mGetSoundCapabilities());
+		clGameRefs.pSoundManager.mSetMusicCapabilities(clGameRefs.pSoundManager.mGetSoundCapabilities());
 		SetSfxState();
 		if(clGameRefs.pSoundManager.mGetSoundCapabilities())
 		{

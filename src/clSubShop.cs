@@ -191,8 +191,14 @@ public class clSubShop : clSubMenu
 		
 		if(!forceSpecificBallID)
 		{
-			// Funds are not checked on this path, so with 60 coins the balance would become 60 -
-			// 100 = -40.
+			if(theShop.pTokens < cRANDOM_BALL_COST)
+			{
+				clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, 
+				                                                             string.Empty,
+				                                                             "not enough money!",
+				                                                             "ok", string.Empty);
+				return;
+			}
 			theShop.pTokens 						= theShop.pTokens - cRANDOM_BALL_COST;
 			//choose a random ball
 			newBallIndex							= clGameRefs.pProfileManager.mGetRandomProductForPurchase();

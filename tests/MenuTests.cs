@@ -20,11 +20,15 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void SoundButtonPlaysTheButtonSoundAndShowsTheSoundIcon()
+	public void SoundButtonTurnsSoundOffAndOnWithItsIcon()
 	{
 		Game.Start(Profile.Write(Profile.NewFolder(), 0));
 		Game.Do("frames 60;touch SoundButton");
 		clSubMain menu = Game.Find<clSubMain>();
+		Assert.False(clGameRefs.pSoundManager.mGetSoundCapabilities() || clGameRefs.pSoundManager.mGetMusicCapabilities());
+		Assert.Same(menu.soundFxSprites[1], menu.soundButtonSprite.sprite);
+		Game.Do("touch SoundButton");
+		Assert.True(clGameRefs.pSoundManager.mGetSoundCapabilities() && clGameRefs.pSoundManager.mGetMusicCapabilities());
 		Assert.Equal("Button_tap", clGameRefs.pSoundManager.pSoundSource.pLastOneShot.name);
 		Assert.Same(menu.soundFxSprites[0], menu.soundButtonSprite.sprite);
 	}

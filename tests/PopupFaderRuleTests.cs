@@ -75,6 +75,10 @@ public class PopupFaderRuleTests
 		Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(o, "OpenURL: ").Count);
 		Assert.Contains("OpenURL: " + clAndroidTools.cFACEBOOK_PAGE_URL, o);
 		Assert.Contains("Share sheet: \"I Just Scored  12 in #CubeRoll!", o);
+		clGameData.pLocalization.pLanguageIdx = 3;
+		Assert.Contains("Share sheet: \"Peux-tu battre mon score ? 12 points dans", Output.Of(() => Game.Do("touch FriendsButton")));
+		clGameData.pLocalization.pLanguageIdx = 4;
+		Assert.Contains("Share sheet: \"你能超过我的分数吗？12 分", Output.Of(() => Game.Do("touch FriendsButton")));
 	}
 
 	[Fact]
@@ -100,8 +104,10 @@ public class PopupFaderRuleTests
 		Assert.False(clScreenFader.mFade(3, Color.black, 0f, 1f, 0.5f, false));
 		Assert.True(clScreenFader.mFade(3, Color.black, 1f, 0f, 0.5f, false));
 		Assert.True(clScreenFader.mFade(4, Color.white, 0f, 1f, 0.5f, false));
+		Assert.True(clScreenFader.mFade(5, Color.black, 0.5f, 0.5f, 0.5f, true));
 		Game.Do("frames 40");
 		Assert.False(clScreenFader.mFade(3, Color.black, 1f, 0f, 0.5f, true));
+		Assert.False(clScreenFader.mFade(5, Color.black, 0.5f, 0.5f, 0.5f, true));
 		clScreenFader.mFadeKill(4);
 		Assert.NotNull(Object.FindObjectOfType(typeof(clScreenFader)));
 		Game.Do("frames 2");

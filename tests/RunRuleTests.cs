@@ -159,6 +159,30 @@ public class RunRuleTests
 	}
 
 	[Fact]
+	public void TripSidestepsFromTheTrackMiddleAndComesBackToIt()
+	{
+		clEngine e = StartRun();
+		FreePool(e);
+		e.jumper.isInvincible = true;
+		e.jumper.NotifyStaticCollision(e.jumper.thePlayer.transform.position + new Vector3(0.5f, 0, 1));
+		Engine.RunFrame();
+		Assert.InRange(e.jumper.transform.position.x, 4.5f, 5f);
+		Game.Until(() => !e.jumper.isTripping, 120);
+		Assert.Equal(clJumper.cTRACK_MIDDLE_POS_X, e.jumper.thePlayer.transform.position.x, 3);
+	}
+
+	[Fact]
+	public void ABlockEnteringTheWindowAheadMakesThePreviousOneTheCurrentRoad()
+	{
+		StartRun().jumper.isInvincible = true;
+		int ahead = clRoadManager.roadIndexAheadOfPlayer;
+		Game.Until(() => clRoadManager.roadIndexAheadOfPlayer != ahead, 200);
+		for (int i = 0; i < 10; i++) Engine.RunFrame();
+		Assert.Equal(ahead, clRoadManager.currentRoad);
+		Assert.NotEqual(ahead, clRoadManager.roadIndexAheadOfPlayer);
+	}
+
+	[Fact]
 	public void ACoinIsTakenOnlyByAPlayerJumpingAtAZombie()
 	{
 		clEngine e = StartRun();

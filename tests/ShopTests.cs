@@ -37,14 +37,15 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void UnlockButtonSpendsAHundredOnARandomCharacter()
+	public void UnlockButtonSpendsAHundredOnARandomCharacterOrSaysNotEnough()
 	{
-		Play play = Play.Returning(100);
-		string o = play.Run(Open + "touch UnlockButton;frames 30;show");
+		Play play = Play.Returning(150);
+		string o = play.Run(Open + "touch UnlockButton;frames 30;show;touch ButtonA;frames 60;touch UnlockButton;frames 30;show");
 		Assert.Contains("text Caption: Congratulations!", o);
+		Assert.Contains("text Message: not enough money!", o);
 		int chosen = BitReader.Selected(play.Data);
 		Assert.True(chosen > 1 && BitReader.Owned(play.Data, chosen));
-		Assert.Equal(0, BitReader.Stars(play.Data));
+		Assert.Equal(50, BitReader.Stars(play.Data));
 	}
 
 	[Fact]
