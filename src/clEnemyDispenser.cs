@@ -858,7 +858,7 @@ public class clEnemyDispenser : MonoBehaviour
     private void EvaluateDumpNextEnemy()
     {
         //------------------- Can't spawn if the road is not ready
-        if ((int)clRoadManager.GetInstance().currentState == 0)
+        if (clRoadManager.GetInstance().currentState == clRoadManager.eRoadState.IDLE)
         {
             return;
         }

@@ -290,7 +290,7 @@ public class clJumper : MonoBehaviour
 				}
 				playerAnimator.SetBool(cANIM_JUMP,true);
 				playerAnimator.speed = 1f;
-				clGameRefs.pSoundManager.mPlaySound(5);
+				clGameRefs.pSoundManager.mPlaySound(clSoundManager.enSounds.Jump);
 				break;
 			case ePlayerState.CROUCH:
 				if (DEBUG_DumpStateData)
@@ -676,7 +676,7 @@ public class clJumper : MonoBehaviour
 							bufferedObstaclePosition = thePlayer.transform.position;
 							jumpStage++;
 							stayOnObjectElapsedTime = 0;
-							clGameRefs.pSoundManager.mPlaySound(7);
+							clGameRefs.pSoundManager.mPlaySound(clSoundManager.enSounds.Landing);
 							
 						}
 					}
@@ -701,7 +701,7 @@ public class clJumper : MonoBehaviour
 						jumpInterpolationValue = 0;
 						jumpStage++;
 						roadManager.StartScrolling();
-						clGameRefs.pSoundManager.mPlaySound(5);
+						clGameRefs.pSoundManager.mPlaySound(clSoundManager.enSounds.Jump);
 					}
 					// hide tutorial icon
 					if(clEngine.tutorialModeActive)
@@ -899,7 +899,7 @@ public class clJumper : MonoBehaviour
 			if (soundRunElapsedTime < 0)
 			{
 				soundRunElapsedTime = 0.3f;
-				clGameRefs.pSoundManager.mPlaySound(2 + Random.Range(0, 3));
+				clGameRefs.pSoundManager.mPlaySound((int)clSoundManager.enSounds.Step_A + Random.Range(0, 3));
 			}
 		}
 

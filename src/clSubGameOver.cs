@@ -501,7 +501,7 @@ public class clSubGameOver : clSubMenu {
 		UpdatePlayerCurrency();
 		
 		// Show after reward particle greets player
-		clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(6, clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx], string.Empty, clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], "NTF_RESTOREDATAPIVOTS", false);
+		clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_UNLOCK_CHAR, clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx], string.Empty, clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], "NTF_RESTOREDATAPIVOTS", false);
 		
 		// Kill currency
 		currencyPivot.gameObject.SetActive(false);
@@ -563,7 +563,7 @@ public class clSubGameOver : clSubMenu {
 		
 		// Set before the popup request so the popup shows the right amount.
 		clPopupEarnedStars.rewardAmount = rewardAmmount;
-		clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(7, clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_YOU_EARNED[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], "NTF_REEVALUATE_CHAR_UNLOCK", true);
+		clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_EARNED_STARS, clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_YOU_EARNED[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], "NTF_REEVALUATE_CHAR_UNLOCK", true);
 		
 		clGameRefs.pProfileManager.mAddShopTokens(rewardAmmount);
 		
@@ -713,7 +713,7 @@ public class clSubGameOver : clSubMenu {
 	public void NTF_FREE_COINS_BTN(){
 		
 		if (clAndroidTools.mIsConnected() == false) {
-			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(0, clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], string.Empty, true);
+			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], string.Empty, true);
 			return;
 		}
 
@@ -721,7 +721,7 @@ public class clSubGameOver : clSubMenu {
 		HideFreeCoinsVideoAd();
 		
 		// The id is kept so the wait popup can be dismissed when the ad reports it was shown.
-		popupIncentivised_ID = clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupNoButtons(5, clLocStrings.cLST_POPUP_TITLE_FREE_STARS[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_PLEASE_WAIT[clGameData.pLocalization.pLanguageIdx], string.Empty, false, 0.0f);
+		popupIncentivised_ID = clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupNoButtons(clPopupManager.POPUP_ID_NO_BUTTONS_SPINNER, clLocStrings.cLST_POPUP_TITLE_FREE_STARS[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_PLEASE_WAIT[clGameData.pLocalization.pLanguageIdx], string.Empty, false, 0.0f);
 		clGameRefs.pAdManager.mShowVideoReward();
 
 	}
@@ -749,7 +749,7 @@ public class clSubGameOver : clSubMenu {
 		int rewardAmmount = cVIDEO_REWARD_STAR_AMOUNT;  
 		
 		clPopupEarnedStars.rewardAmount = rewardAmmount;
-		clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(7, clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_YOU_EARNED[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], "NTF_REEVALUATE_CHAR_UNLOCK", true);
+		clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_EARNED_STARS, clLocStrings.cLST_POPUP_TITLE_CONGRATULATIONS[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_YOU_EARNED[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], "NTF_REEVALUATE_CHAR_UNLOCK", true);
 		
 		clGameRefs.pProfileManager.mAddShopTokens(rewardAmmount);
 		
@@ -807,7 +807,7 @@ public class clSubGameOver : clSubMenu {
 		clGameRefs.pMainCamera.pScript.RequestGrabScreen();
 
 		mFireParticle("PhotoFlash", shareFrame.transform.position, null);
-		clGameRefs.pSoundManager.mPlaySound(12);
+		clGameRefs.pSoundManager.mPlaySound(clSoundManager.enSounds.Photo_flash);
 
 		// Two frames let the grab request be served before the share buffer captures its own
 		// image.
@@ -857,7 +857,7 @@ public class clSubGameOver : clSubMenu {
 	public void NTF_FACE_LIKE(){
 		
 		if (clAndroidTools.mIsConnected() == false) {
-			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(0, clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], string.Empty, true);
+			clGameRefs.pMenuManager.pScript.pPopupManager.RequestPopupOK(clPopupManager.POPUP_ID_OK_A, clLocStrings.cLST_POPUP_TITLE_ERROR[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_MSG_PLEASE_TRY_AGAIN_LATER[clGameData.pLocalization.pLanguageIdx], clLocStrings.cLST_POPUP_BTN_OK[clGameData.pLocalization.pLanguageIdx], string.Empty, true);
 			return;
 		}
 		

@@ -225,7 +225,7 @@ public class clSubMain : clSubMenu
 		SetSfxState();
 		if(clGameRefs.pSoundManager.mGetSoundCapabilities())
 		{
-			clGameRefs.pSoundManager.mPlaySound(0);
+			clGameRefs.pSoundManager.mPlaySound(clSoundManager.enSounds.Button_tap);
 		}
 		else
 		{
@@ -293,7 +293,7 @@ public class clSubMain : clSubMenu
 			clSubShop.seekBallToUnlock = true;
 		}
 		
-        clGameRefs.pMenuManager.pScript.RequestMenuIndex(5);  
+        clGameRefs.pMenuManager.pScript.RequestMenuIndex((int)clMenuManager.MenuIndexes.MI_SHOP);  
     }
 	
 	public void NTF_BTN_TUTORIAL()

@@ -327,7 +327,7 @@ public class clSubShop : clSubMenu
 				SnapPivotsToHiddenPosition();
 				
 				//PLAY SOUND
-				clGameRefs.pSoundManager.mPlaySound(0, false);
+				clGameRefs.pSoundManager.mPlaySound(cSoundNames.BUTTON_TAP, false);
 			}
 		}
 		else
