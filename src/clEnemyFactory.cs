@@ -61,7 +61,7 @@ public class clEnemyFactory : MonoBehaviour
 
             for (int j = 0; j < this.enemyTypeCacheCount[i]; j++)
             {
-                GameObject theNewInstance = Instantiate(enemyPrefabs[i].gameObject) as GameObject;
+                GameObject theNewInstance = Instantiate(enemyPrefabs[i].gameObject);
                 theNewInstance.name = enemyPrefabs[i].name + j.ToString();
                 theNewInstance.transform.parent = this.transform;
                 // Each pooled object is parked far back on z and spread out by its slot index on x

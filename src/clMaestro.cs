@@ -102,7 +102,7 @@ public class clMaestro : MonoBehaviour
 		stepsArray = new clStep[STEPS_COUNT];
 		for( int i = 0 ; i < STEPS_COUNT ; i++ )
 		{
-			GameObject theStep = (GameObject)Instantiate( stepsPrefab );
+			GameObject theStep = Instantiate( stepsPrefab );
 			theStep.name = ("Step "+i);
 			theStep.transform.parent = this.transform;
 			theStep.transform.localPosition = GetStepPositionForIndex(i);

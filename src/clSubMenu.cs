@@ -15,7 +15,7 @@ public class clSubMenu : MonoBehaviour
 
 	public void AttachShadow()
 	{
-		GameObject shadowInstance = (GameObject)Instantiate(clMenuManager.GetInstance().SubMenuShadowPrefab.gameObject);
+		GameObject shadowInstance = Instantiate(clMenuManager.GetInstance().SubMenuShadowPrefab.gameObject);
 		// Pushes the shadow 10 units further along z so it renders behind the menu components.
 		shadowInstance.transform.position += new Vector3(0, 0, 10);
 		pShadowInstance = shadowInstance.GetComponent<clFadeShadow>();

@@ -381,7 +381,7 @@ public class clSubShop : clSubMenu
 	/// </summary>
 	public void SetSelectedProduct(int theProductID, bool supressParticles)
 	{
-		int lastSelectedIndex 					= (int) clGameRefs.pProfileManager.mGetShopIndex();
+		int lastSelectedIndex 					= clGameRefs.pProfileManager.mGetShopIndex();
 		// The old ball is deselected only when it is a different ball, so selecting the current
 		// ball again keeps its highlight.
 		if(lastSelectedIndex != theProductID)
