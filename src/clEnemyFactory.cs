@@ -198,7 +198,7 @@ public class clEnemyFactory : MonoBehaviour
         }
 
         int theSelectedIndex = -1;
-        float theTheMinimumDistance = 999999;
+        float theMinimumDistance = 999999;
         for (int i=0;i<theTypeArray.Length;i++)
         {
             if (theIndexArray[i]==-1)
@@ -208,12 +208,12 @@ public class clEnemyFactory : MonoBehaviour
             if (theSelectedIndex==-1)
             {
                 theSelectedIndex = theIndexArray[i];
-                theTheMinimumDistance = theDistanceArray[i];
+                theMinimumDistance = theDistanceArray[i];
             }
-            else if ( theDistanceArray[i] < theTheMinimumDistance )
+            else if ( theDistanceArray[i] < theMinimumDistance )
             {
                 theSelectedIndex = theIndexArray[i];
-                theTheMinimumDistance = theDistanceArray[i];
+                theMinimumDistance = theDistanceArray[i];
             }
         }
 

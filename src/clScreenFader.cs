@@ -24,7 +24,7 @@ public class clScreenFader : MonoBehaviour
 	public struct stFade
 	{
 		public bool pEnabled;
-		public enFadeState pSate;
+		public enFadeState pState;
 		public float pDuration;
 		public float pFrequency;
 		public float pTime; 
@@ -103,7 +103,7 @@ public class clScreenFader : MonoBehaviour
 		stFade sF;
 		sF = new stFade();
 		sF.pEnabled = true;
-		sF.pSate = enFadeState.Fading;
+		sF.pState = enFadeState.Fading;
 		
 		sF.pDuration = aDuration;
 		// Time is normalised to 0..1, e.g. a 0.5 s duration gives a frequency of 2 per second. A
@@ -125,7 +125,7 @@ public class clScreenFader : MonoBehaviour
 	private void mUpdateFade(ref stFade aFade, float aAlphaBegin, float aAlphaEnd, float aDuration)
 	{
 		aFade.pEnabled = true;
-		aFade.pSate = enFadeState.Fading;
+		aFade.pState = enFadeState.Fading;
 		
 		aFade.pDuration = aDuration;
 		aFade.pFrequency = 1.0f / aDuration;
@@ -168,7 +168,7 @@ public class clScreenFader : MonoBehaviour
 					Instance.pFadeList[i] = sF; // Apply update
 				}
 			
-				switch(sF.pSate)
+				switch(sF.pState)
 				{
 					case enFadeState.Done:		
 						// A finished fade still returns false and is removed only when
@@ -245,7 +245,7 @@ public class clScreenFader : MonoBehaviour
 					{
 						sF.pGUI.pAlpha.pCurrent = sF.pGUI.pAlpha.pEnd;
 						sF.pEnabled = false;
-						sF.pSate = enFadeState.Done;
+						sF.pState = enFadeState.Done;
 					}
 					
 					Instance.pFadeList[i] = sF; // Apply update
