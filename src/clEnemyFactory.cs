@@ -77,7 +77,7 @@ public class clEnemyFactory : MonoBehaviour
 
                     // The value -333 marks an object that has never been initialised; Process
                     // skips such objects until Init assigns them a real state.
-                    this.enemyArray[theItemArrayCounter].currentState = -333;
+                    this.enemyArray[theItemArrayCounter].currentState = clEnemyBase.cSTATE_UNUSED;
                     this.enemyArray[theItemArrayCounter].factoryType = i;
                     this.enemyArray[theItemArrayCounter].defaultFactoryPosition = theNewInstance.transform.localPosition;
                     this.enemyArray[theItemArrayCounter].factoryParent = this.transform;
@@ -102,7 +102,7 @@ public class clEnemyFactory : MonoBehaviour
     {
         for (int i = 0; i < this.ENEMY_COUNT; i++)
         {
-            if (this.enemyArray[i].currentState!=-333)
+            if (this.enemyArray[i].currentState!=clEnemyBase.cSTATE_UNUSED)
             {
                 this.enemyArray[i].Process();
             }

@@ -66,7 +66,7 @@ public class clEnemy_I : clEnemyBase
         this.isAvailable = false;
         // Init marks the slot as taken and live, so GetEnemyOfTypeIndex will not hand it out again
         // until it is released.
-        this.currentState = 0;
+        this.currentState = STATE_IDLE;
         currentLife = defaultLife;
         this.willDie = false;
     }

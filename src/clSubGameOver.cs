@@ -52,7 +52,7 @@ public class clSubGameOver : clSubMenu {
 	/// </summary>
 	public static int currentFreeGiftTurn = 0;
 
-	public int currentState = 0;
+	public int currentState = STATE_WAIT_STOP_MOVING;
 	public int currentFieldIndex = 0;
 
 	const int INCREMENT_STEPS_PER_FIELD = 5;
@@ -865,8 +865,8 @@ public class clSubGameOver : clSubMenu {
 		
 		// The ball at index 1 is unlocked only if it is not yet owned, so repeated taps grant
 		// nothing more.
-		if (clGameRefs.pProfileManager.mGetShopPurchaseState(1) == false) {
-			clSubShop.UnlockSpecificBallSilent(1);
+		if (clGameRefs.pProfileManager.mGetShopPurchaseState(clProfileManagerDefs.cFACEBOOK_UNLOCKABLE_PRODUCT_ID) == false) {
+			clSubShop.UnlockSpecificBallSilent(clProfileManagerDefs.cFACEBOOK_UNLOCKABLE_PRODUCT_ID);
 		}
 	}
 

@@ -267,9 +267,9 @@ public class clSubMain : clSubMenu
         
         // The ball at shop index 1 is granted silently after a share, and only if it is not
         // already purchased, so repeated shares unlock nothing more.
-        if(!clGameRefs.pProfileManager.mGetShopPurchaseState(1))
+        if(!clGameRefs.pProfileManager.mGetShopPurchaseState(clProfileManagerDefs.cFACEBOOK_UNLOCKABLE_PRODUCT_ID))
         {
-            clSubShop.UnlockSpecificBallSilent(1);
+            clSubShop.UnlockSpecificBallSilent(clProfileManagerDefs.cFACEBOOK_UNLOCKABLE_PRODUCT_ID);
         }
     }
 	
